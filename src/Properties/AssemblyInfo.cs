@@ -1,0 +1,8 @@
+using System.Reflection;
+using System.Web.UI;
+
+[assembly: AssemblyTitle("Framework.workflow.UI")]
+[assembly: AssemblyDescription("工作流页面控件")]
+[assembly: AssemblyVersion("1.0.0.0")]
+
+[assembly: WebResource("Framework.workflow.UI.CSS.workflowUI.css", "text/css")]
