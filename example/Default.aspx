@@ -38,6 +38,7 @@
 <form id="form1" runat="server">
     <wf:WFInfomationC ID="wfInfo" runat="server" GoDisposePage="Dispose.aspx" GoRedirectPage="Redirect.aspx" KeyParams="Days:3;Type:年假" DepartId="D01"
         OnDisposedWLButtonEvent="wfInfo_Disposed" OnRedirectedButtonEvent="wfInfo_Redirected" />
+    <asp:ValidationSummary ID="summary" runat="server" />
     <asp:Label ID="eventLog" runat="server" />
     <wf:WFCommentC ID="wfComment" runat="server" PageSize="2" />
 </form>

@@ -28,6 +28,15 @@ namespace Framework.workflow.UI.Tests
             return int.Parse(Regex.Match(p.Html, "disposeReturnMsg\\('wfInfo','wfInfo',false,'ProInstId:(\\d+);").Groups[1].Value);
         }
 
+        /// <summary>
+        /// 以 user 办理工作项 sn
+        /// </summary>
+        internal static WebPage Finish(HostFixture host, string sn, string user, string action, string comment)
+        {
+            WebPage p = host.Get("Dispose.aspx?act=d&sn=" + sn + "&user=" + user + "&eventArgument=" + Dialog);
+            return p.Post("wfDispose$approvedBtn", "提交", "wfDispose$actionlbx", action, "wfDispose$commentTxt", comment);
+        }
+
         [Fact]
         public void StartProcessWithFolioAndParams()
         {

@@ -117,6 +117,18 @@ namespace Framework.workflow.UI.Tests
                 .Select(o => Tuple.Create(WebUtility.HtmlDecode(o.Groups[2].Value), Attr(o.Groups[1].Value, "value"), o.Groups[1].Value.Contains("selected"))).ToList();
         }
 
+        /// <summary>
+        /// 表格 id 的数据行，每行为各单元格文本
+        /// </summary>
+        public List<string[]> Rows(string id)
+        {
+            Match m = Regex.Match(Html, "<table[^>]*\\sid=\"" + Regex.Escape(id) + "\"[^>]*>(.*?)</table>", RegexOptions.Singleline);
+            return Regex.Matches(m.Groups[1].Value, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
+                .Select(r => Regex.Matches(r.Groups[1].Value, "<t[dh][^>]*>(.*?)</t[dh]>", RegexOptions.Singleline).Cast<Match>()
+                    .Select(c => WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]*>", "")).Trim()).ToArray())
+                .Where(r => r.Length > 0).ToList();
+        }
+
         public List<KeyValuePair<string, string>> Form()
         {
             var form = new List<KeyValuePair<string, string>>();
