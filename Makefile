@@ -3,6 +3,7 @@
 
 build:
 	dotnet build src/Framework.workflow.UI.csproj -nologo -v q -o example/bin
+	mkdir -p example/WebService && cp stubs/PickerService.asmx example/WebService/
 	dotnet build tests/Framework.workflow.UI.Tests.csproj -nologo -v q
 
 test: build

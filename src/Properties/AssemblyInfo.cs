@@ -6,3 +6,7 @@ using System.Web.UI;
 [assembly: AssemblyVersion("1.0.0.0")]
 
 [assembly: WebResource("Framework.workflow.UI.CSS.workflowUI.css", "text/css")]
+[assembly: WebResource("Framework.workflow.UI.Script.PickerScript.js", "text/javascript")]
+[assembly: WebResource("Framework.workflow.UI.XSLT.New_Depart_UserTree.xsl", "text/xml")]
+[assembly: WebResource("Framework.workflow.UI.XSLT.New_DepartTree.xsl", "text/xml")]
+[assembly: WebResource("Framework.workflow.UI.Module.usermodel.txt", "text/plain")]

@@ -390,7 +390,7 @@ namespace Framework.workflow.UI
                                                                                                                                 + HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["_DialogControlID_"].ToString()) + "','"
                                                                                                                                 + HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["commPickerUniqueID"].ToString()) + "','"
                                                                                                                                 + HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["AutoPostBack"].ToString()) + "','"
-                                                                                                                                + HttpUtility.JavaScriptStringEncode(Convert.ToString(wfUPicker.SelectedUsers[0])) + "','');</script>");
+                                                                                                                                + HttpUtility.JavaScriptStringEncode(wfUPicker.SelectedUsers[0].Value) + "','');</script>");
                 }
             }
             
