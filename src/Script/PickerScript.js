@@ -61,6 +61,12 @@ var picker = {
     ClickUserLB: function (lb, listId, hiddenId, isSelected) {
         if (isSelected == 1) picker.syncHidden(lb, hiddenId);
     },
+    // 提交前取消各列表中的选择：客户端加入的选项在服务器上没有
+    unselect: function () {
+        var lists = document.getElementsByTagName('select');
+        for (var i = 0; i < lists.length; i++)
+            if (/_(selectedNRUser|selectedAMUser|selectedARUser|selectedWFDP)$/.test(lists[i].id)) lists[i].selectedIndex = -1;
+    },
     // 取得复选框：元素本身，或其中的第一个复选框（服务器控件的属性呈现在外层 span 上）
     checkbox: function (el) {
         return el.tagName == 'INPUT' ? el : el.getElementsByTagName('input')[0];
@@ -200,5 +206,6 @@ var userpicker = {
 
 // 回发后，隐藏域按服务器呈现的已选列表重建
 window.addEventListener('load', function () {
+    if (document.forms[0]) document.forms[0].addEventListener('submit', picker.unselect);
     if (typeof getClientID == 'function' && userpicker.el('selected_postback')) userpicker.sync();
 });
