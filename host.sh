@@ -26,7 +26,7 @@ events { worker_connections 64; }
 http {
   access_log off;
   charset utf-8;
-  charset_types text/html text/xml text/plain text/css application/javascript text/javascript;
+  charset_types text/xml text/plain text/css application/javascript text/javascript;
   client_max_body_size 20m;
   client_body_temp_path $run/body;
   fastcgi_temp_path $run/fastcgi;

@@ -422,7 +422,7 @@ namespace Framework.workflow.UI
                 {
                     if (i != fileDetail.Length - 1)
                     {
-                        if (dirName != "")
+                        if (i > 0)
                         {
                             dirName = dirName + "/" + fileDetail[i];
                         }

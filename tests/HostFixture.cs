@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
@@ -154,6 +155,27 @@ namespace Framework.workflow.UI.Tests
         public WebPage Post(params string[] fields)
         {
             return Send(f => new FormUrlEncodedContent(f), fields);
+        }
+
+        /// <summary>
+        /// 以 multipart/form-data 回发本页，并在文件域 fileField 中附上文件（文件名为空即未选文件）
+        /// </summary>
+        public WebPage Upload(string fileField, string fileName, byte[] bytes, params string[] fields)
+        {
+            return Send(form =>
+            {
+                string boundary = "----wfui" + Guid.NewGuid().ToString("N");
+                MemoryStream body = new MemoryStream();
+                Action<string> write = text => { byte[] b = Encoding.UTF8.GetBytes(text); body.Write(b, 0, b.Length); };
+                foreach (var kv in form)
+                    write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + kv.Key + "\"\r\n\r\n" + kv.Value + "\r\n");
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+                body.Write(bytes, 0, bytes.Length);
+                write("\r\n--" + boundary + "--\r\n");
+                ByteArrayContent content = new ByteArrayContent(body.ToArray());
+                content.Headers.TryAddWithoutValidation("Content-Type", "multipart/form-data; boundary=" + boundary);
+                return content;
+            }, fields);
         }
 
         public WebPage Send(Func<List<KeyValuePair<string, string>>, HttpContent> content, params string[] fields)

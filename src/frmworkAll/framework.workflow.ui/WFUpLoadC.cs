@@ -448,7 +448,7 @@ namespace Framework.workflow.UI
 					string[] para=evts[0].Split('=');
 					if(para!=null && para.Length==2 && para[1].Trim().ToLower()=="_download")//调用文件下载处理函数
 					{
-						string originalFileName=evts[1].Split('=')[1];
+						string originalFileName=HttpUtility.UrlDecode(evts[1].Split('=')[1]);
 						string fileNameStored=evts[2].Split('=')[1];                                                                                                                                                                        
 						
 						WFHelper.DownLoadData(originalFileName,fileNameStored,this.Page);
@@ -797,6 +797,7 @@ namespace Framework.workflow.UI
 							else
 							{
 								tempUpload.PostedFile.SaveAs(moduleAddress + fileNameStored);
+								sFilepath=moduleAddress;
 								//注册在服务器上的文件名
 								DoEvent(originalFileName,fileNameStored,iFileSize,sFilepath);
 							}
@@ -827,7 +828,7 @@ namespace Framework.workflow.UI
 				UploadFileDataSource=InitUploadSource();
 			DataRow dr=UploadFileDataSource.NewRow();
 			dr["attid"]=storedFileName.Substring(0,32);
-			dr["filename"]=filepath;
+			dr["filename"]=filepath+storedFileName;
 			dr["filesize"]=fileSize;
 			dr["originalfilename"]=originalFileName;
 
