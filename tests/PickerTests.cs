@@ -87,6 +87,28 @@ namespace Framework.workflow.UI.Tests
             Assert.Equal("中文名1,中文名2,中文名3,中文名4", _host.Get(url).Html);
         }
 
+        [Fact]
+        public void DepartmentPickerRendersTreeAndArray()
+        {
+            WebPage p = _host.Get("Depart.aspx");
+            Assert.Contains("departpicker.departArray = new Array(['D01','集团总部'],['D02','财务部'],['D03','人事部'],['D04','招聘组']);", p.Html);
+            Assert.Matches("<div id=\"departPicker_DP\" class=\"pickerTree\">.*dpid=\"D01\".*>集团总部<.*dpid=\"D03\".*>人事部<.*dpid=\"D04\"", p.Html);
+            Assert.Contains("function getFilterId(){return 'D04'}", p.Html);
+            Assert.Contains("function getMaxErrorMsg(){return '只能选择2个部门'}", p.Html);
+        }
+
+        [Fact]
+        public void DepartmentPickerPostsBackChosenDepartmentsWithinLimit()
+        {
+            WebPage p = _host.Get("Depart.aspx");
+            WebPage chosen = p.Post("departPicker$selectedHidden", "财务部|D02;人事部|D03", "ok", "确定");
+            Assert.Equal("财务部|D02;人事部|D03;", chosen.Text("selected"));
+            Assert.Equal(new[] { "D02", "D03" }, chosen.Options("departPicker_selectedWFDP").Select(o => o.Item2));
+            p = p.Post("departPicker$selectedHidden", "财务部|D02;人事部|D03;集团总部|D01", "ok", "确定");
+            Assert.Equal(500, (int)p.Response.StatusCode);
+            Assert.Contains("已选部门数超出限制", p.Html);
+        }
+
         private static string[] UserIds(WebPage p)
         {
             return Regex.Matches(p.Html, "<user id=\"(\\w+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();

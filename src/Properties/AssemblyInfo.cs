@@ -9,5 +9,6 @@ using System.Web.UI;
 [assembly: WebResource("Framework.workflow.UI.Script.PickerScript.js", "text/javascript")]
 [assembly: WebResource("Framework.workflow.UI.XSLT.New_Depart_UserTree.xsl", "text/xml")]
 [assembly: WebResource("Framework.workflow.UI.XSLT.New_DepartTree.xsl", "text/xml")]
+[assembly: WebResource("Framework.workflow.UI.XSLT.New_Depart.xsl", "text/xml")]
 [assembly: WebResource("Framework.workflow.UI.Module.usermodel.txt", "text/plain")]
 [assembly: WebResource("Framework.workflow.UI.Script.FileUpload_Script.js", "text/javascript")]

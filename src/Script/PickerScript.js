@@ -204,8 +204,65 @@ var userpicker = {
     }
 };
 
+var departpicker = {
+    // 全部部门 [id, name]，由控件输出
+    departArray: [],
+    el: function (suffix) {
+        return picker.byId(getDPClientID() + '_' + suffix);
+    },
+    sync: function () {
+        picker.syncHidden(departpicker.el('selectedWFDP'), getDPClientID() + '_selectedHidden');
+    },
+    // FilterID 中（逗号分隔）的部门不显示
+    filtered: function (id) {
+        var ids = getFilterId().split(',');
+        for (var i = 0; i < ids.length; i++)
+            if (ids[i] != '' && ids[i] == id) return true;
+        return false;
+    },
+    nodes: function (listId) {
+        return departpicker.el(listId).getElementsByTagName('span');
+    },
+    // 点击部门，加入已选部门
+    selectDepart: function (span, listId) {
+        picker.add(departpicker.el('selectedWFDP'), [{ id: span.getAttribute('dpid'), name: span.innerHTML }]);
+        departpicker.sync();
+    },
+    // 1 移除选中的已选部门，3 全部移除
+    departmentMove: function (listId, type) {
+        picker.remove(departpicker.el('selectedWFDP'), type == 3);
+        departpicker.sync();
+    },
+    // 按部门名称查询：在树中标出并展开找到的部门
+    SelectDepartByName: function (textId, listId) {
+        var key = picker.byId(textId).value.replace(/^\s+|\s+$/g, ''), ids = {}, found = 0, i;
+        for (i = 0; i < departpicker.departArray.length; i++)
+            if (key != '' && departpicker.departArray[i][1].indexOf(key) >= 0) ids[departpicker.departArray[i][0]] = true;
+        var spans = departpicker.nodes(listId);
+        for (i = 0; i < spans.length; i++) {
+            var match = ids[spans[i].getAttribute('dpid')] && !departpicker.filtered(spans[i].getAttribute('dpid'));
+            spans[i].className = match ? 'treeFolderName found' : 'treeFolderName';
+            if (match) {
+                picker.expand(spans[i]);
+                found++;
+            }
+        }
+        if (found == 0) alert('没有找到符合条件的部门');
+    },
+    // 隐藏 FilterID 指定的部门
+    applyFilter: function () {
+        var spans = departpicker.nodes('DP');
+        for (var i = 0; i < spans.length; i++)
+            if (departpicker.filtered(spans[i].getAttribute('dpid'))) spans[i].parentNode.style.display = 'none';
+    }
+};
+
 // 回发后，隐藏域按服务器呈现的已选列表重建
 window.addEventListener('load', function () {
+    if (typeof getDPClientID == 'function' && departpicker.el('selectedHidden')) {
+        departpicker.applyFilter();
+        departpicker.sync();
+    }
     if (document.forms[0]) document.forms[0].addEventListener('submit', picker.unselect);
     if (typeof getClientID == 'function' && userpicker.el('selected_postback')) userpicker.sync();
 });
