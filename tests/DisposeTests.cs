@@ -10,7 +10,7 @@ namespace Framework.workflow.UI.Tests
     [Collection("host")]
     public class DisposeTests
     {
-        private const string Dialog = "&_DialogControlID_=wfInfo&commPickerUniqueID=wfInfo&AutoPostBack=false";
+        internal const string Dialog = "&_DialogControlID_=wfInfo&commPickerUniqueID=wfInfo&AutoPostBack=false";
         private readonly HostFixture _host;
 
         public DisposeTests(HostFixture host)

@@ -10,7 +10,6 @@ namespace Framework.workflow.UI.Tests
     [Collection("host")]
     public class PickerTests
     {
-        private const string Dialog = "&_DialogControlID_=wfInfo&commPickerUniqueID=wfInfo&AutoPostBack=false";
         private readonly HostFixture _host;
 
         public PickerTests(HostFixture host)
@@ -22,7 +21,7 @@ namespace Framework.workflow.UI.Tests
         public void RedirectMakesChosenUserTheDestination()
         {
             int pid = DisposeTests.StartLeave(_host, "转交");
-            WebPage p = _host.Get("Redirect.aspx?sn=" + pid + "_1&act=d&user=lisi&eventArgument=D01" + Dialog);
+            WebPage p = _host.Get("Redirect.aspx?sn=" + pid + "_1&act=d&user=lisi&eventArgument=D01" + DisposeTests.Dialog);
             Assert.Equal("张三", p.Text("wfRedirect_requestUser"));
             Assert.Equal("请假申请", p.Text("wfRedirect_processName"));
             Assert.Equal("部门审批", p.Text("wfRedirect_activityName"));
@@ -38,7 +37,7 @@ namespace Framework.workflow.UI.Tests
         public void RedirectRefusesMoreThanOneUserAndCancelCloses()
         {
             int pid = DisposeTests.StartLeave(_host, "转交2");
-            WebPage page = _host.Get("Redirect.aspx?sn=" + pid + "_1&act=d&user=lisi&eventArgument=D01" + Dialog);
+            WebPage page = _host.Get("Redirect.aspx?sn=" + pid + "_1&act=d&user=lisi&eventArgument=D01" + DisposeTests.Dialog);
             WebPage p = page.Post("wfRedirect$redirectUser$selected_postback", "赵六|U04;王五|U03", "wfRedirect$redirectBtn", "转交");
             Assert.Equal(500, (int)p.Response.StatusCode);
             Assert.Contains("已选用户数超出限制", p.Html);
