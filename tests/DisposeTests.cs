@@ -23,7 +23,15 @@ namespace Framework.workflow.UI.Tests
         /// </summary>
         internal static int StartLeave(HostFixture host, string folio)
         {
-            WebPage p = host.Get("Dispose.aspx?act=s&fn=WFDemo%5CLeave&folio=" + folio + "&user=zhangsan&eventArgument=Days:3" + Dialog);
+            return Start(host, "WFDemo%5CLeave", folio);
+        }
+
+        /// <summary>
+        /// 由 zhangsan 发起流程 fn，返回流程实例ID
+        /// </summary>
+        internal static int Start(HostFixture host, string fn, string folio)
+        {
+            WebPage p = host.Get("Dispose.aspx?act=s&fn=" + fn + "&folio=" + folio + "&user=zhangsan&eventArgument=Days:3" + Dialog);
             p = p.Post("wfDispose$approvedBtn", "提交");
             return int.Parse(Regex.Match(p.Html, "disposeReturnMsg\\('wfInfo','wfInfo',false,'ProInstId:(\\d+);").Groups[1].Value);
         }

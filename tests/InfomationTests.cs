@@ -138,9 +138,7 @@ namespace Framework.workflow.UI.Tests
         [Fact]
         public void CommentHistoryShowsOvertimeAsDaysHoursMinutesSeconds()
         {
-            WebPage p = _host.Get("Dispose.aspx?act=s&fn=WFDemo%5CExpense&folio=overtime&user=zhangsan&eventArgument=&_DialogControlID_=wfInfo&commPickerUniqueID=wfInfo&AutoPostBack=false");
-            p = p.Post("wfDispose$approvedBtn", "提交");
-            string pid = Regex.Match(p.Html, "ProInstId:(\\d+);").Groups[1].Value;
+            int pid = DisposeTests.Start(_host, "WFDemo%5CExpense", "overtime");
             System.Threading.Thread.Sleep(2600);
             DisposeTests.Finish(_host, pid + "_1", "lisi", "同意", "迟了");
             string[] row = _host.Get("Default.aspx?pid=" + pid + "&user=zhangsan").Rows("wfComment_commentGV")[1];
