@@ -3,15 +3,20 @@
 #   bash host.sh [HTTP端口，默认8080] [FastCGI端口，默认HTTP端口+1]
 set -eu
 root=$(cd "$(dirname "$0")" && pwd)
-site="$root/example"
 port=${1:-8080}
 fport=${2:-$((port + 1))}
 run="/tmp/wfui-host-$port"
-mkdir -p "$run" "$site/App_Data/uploads"
+# 每个宿主运行自己的站点副本与设置，多个宿主互不覆盖
+site="$run/site"
+rm -rf "$site"
+mkdir -p "$run"
+cp -r "$root/example" "$site"
+mkdir -p "$site/App_Data/uploads"
 
 # 按实际端口和路径覆盖 web.config 中的设置
 cat > "$site/App_Data/host.config" <<CFG
 <appSettings>
+  <add key="WFDataFile" value="$root/stubs/wfdata.xml" />
   <add key="K2WorkStation" value="http://127.0.0.1:$port" />
   <add key="__UploadPath__" value="$site/App_Data/uploads/" />
 </appSettings>

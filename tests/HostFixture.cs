@@ -19,7 +19,7 @@ namespace Framework.workflow.UI.Tests
     public class HostFixture : IDisposable
     {
         private readonly Process _host;
-        public readonly string Root;
+        public readonly string Root, Site;
         public readonly HttpClient Client;
 
         public HostFixture()
@@ -28,6 +28,7 @@ namespace Framework.workflow.UI.Tests
             while (!File.Exists(Path.Combine(Root, "host.sh")))
                 Root = Path.GetDirectoryName(Root.TrimEnd('/'));
             int port = FreePort(), fport = FreePort();
+            Site = "/tmp/wfui-host-" + port + "/site";
             _host = Process.Start(new ProcessStartInfo("bash", "host.sh " + port + " " + fport) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true });
             Client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri("http://127.0.0.1:" + port + "/"), Timeout = TimeSpan.FromSeconds(120) };
             for (int i = 0; ; i++)

@@ -51,7 +51,7 @@ namespace Framework.workflow.UI.Tests
             Match m = Listed(p, "季度报告.doc");
             Assert.Equal(bytes.Length.ToString(), m.Groups[3].Value);
             string stored = HttpUtility.UrlDecode(m.Groups[2].Value);
-            Assert.Equal(Path.Combine(_host.Root, "example", "App_Data", "uploads") + "/", Path.GetDirectoryName(stored) + "/");
+            Assert.Equal(Path.Combine(_host.Site, "App_Data", "uploads") + "/", Path.GetDirectoryName(stored) + "/");
             Assert.Matches("^[0-9a-f]{32}\\.doc$", Path.GetFileName(stored));
             Assert.Equal(bytes, System.IO.File.ReadAllBytes(stored));
         }
