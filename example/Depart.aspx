@@ -2,6 +2,7 @@
 <script runat="server">
     protected void ok_Click(object sender, EventArgs e)
     {
+        selected.Text = "";
         foreach (ListItem item in departPicker.SelectedValues)
             selected.Text += item.Text + "|" + item.Value + ";";
     }

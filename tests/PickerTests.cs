@@ -59,6 +59,7 @@ namespace Framework.workflow.UI.Tests
             p = p.Post("userPicker$selected_postback", "李四|U02;周八|U06", "ok", "确定");
             Assert.Equal("李四|U02;周八|U06;", p.Text("selected"));
             Assert.Equal(new[] { "U02", "U06" }, p.Options("userPicker_selectedNRUser").Select(o => o.Item2));
+            Assert.Equal("王五|U03;", p.Post("userPicker$selected_postback", "王五|U03", "ok", "确定").Text("selected"));
             p = p.Post("userPicker$selected_postback", "李四|U02;周八|U06;王五|U03;赵六|U04", "ok", "确定");
             Assert.Equal(500, (int)p.Response.StatusCode);
             Assert.Contains("已选用户数超出限制", p.Html);
@@ -103,6 +104,7 @@ namespace Framework.workflow.UI.Tests
             WebPage chosen = p.Post("departPicker$selectedHidden", "财务部|D02;人事部|D03", "ok", "确定");
             Assert.Equal("财务部|D02;人事部|D03;", chosen.Text("selected"));
             Assert.Equal(new[] { "D02", "D03" }, chosen.Options("departPicker_selectedWFDP").Select(o => o.Item2));
+            Assert.Equal("集团总部|D01;", chosen.Post("departPicker$selectedHidden", "集团总部|D01", "ok", "确定").Text("selected"));
             p = p.Post("departPicker$selectedHidden", "财务部|D02;人事部|D03;集团总部|D01", "ok", "确定");
             Assert.Equal(500, (int)p.Response.StatusCode);
             Assert.Contains("已选部门数超出限制", p.Html);
