@@ -33,7 +33,7 @@ namespace Framework.workflow.UI.Tests
         {
             WebPage p = host.Get("Dispose.aspx?act=s&fn=" + fn + "&folio=" + folio + "&user=zhangsan&eventArgument=Days:3" + Dialog);
             p = p.Post("wfDispose$approvedBtn", "提交");
-            return int.Parse(Regex.Match(p.Html, "disposeReturnMsg\\('wfInfo','wfInfo',false,'ProInstId:(\\d+);").Groups[1].Value);
+            return int.Parse(Regex.Match(p.Html, "disposeReturnMsg\\('wfInfo','wfInfo','false','ProInstId:(\\d+);").Groups[1].Value);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Framework.workflow.UI.Tests
             WebPage p = _host.Get("Dispose.aspx?act=s&fn=WFDemo%5CLeave&folio=" + "年假" + "&user=zhangsan&eventArgument=Days:3" + Dialog);
             p = p.Post("__EVENTTARGET", "wfDispose$approvers$leftListBox", "wfDispose$approvers$leftListBox", "U02");
             p = p.Post("wfDispose$approvedBtn", "提交", "wfDispose$commentTxt", "请批准");
-            Match m = Regex.Match(p.Html, "disposeReturnMsg\\('wfInfo','wfInfo',false,'ProInstId:(\\d+);Comment:请批准;Action:;Approvers:U02,;',''\\)");
+            Match m = Regex.Match(p.Html, "disposeReturnMsg\\('wfInfo','wfInfo','false','ProInstId:(\\d+);Comment:请批准;Action:;Approvers:U02,;',''\\)");
             Assert.True(m.Success, p.Html);
             WebPage head = _host.Get("Default.aspx?sn=" + m.Groups[1].Value + "_1&user=lisi");
             Assert.Contains("value=\"年假\"", head.Html);
@@ -74,7 +74,7 @@ namespace Framework.workflow.UI.Tests
             p = p.Post("__EVENTTARGET", "wfDispose$approvers$leftListBox", "wfDispose$approvers$leftListBox", "U03");
             p = p.Post("__EVENTTARGET", "wfDispose$approvers$leftListBox", "wfDispose$approvers$leftListBox", "U04");
             p = p.Post("wfDispose$approvedBtn", "提交", "wfDispose$actionlbx", "同意", "wfDispose$commentTxt", "准假");
-            Assert.Contains("disposeReturnMsg('wfInfo','wfInfo',false,'ProInstId:0;Comment:准假;Action:同意;Approvers:U03,U04,;','')", p.Html);
+            Assert.Contains("disposeReturnMsg('wfInfo','wfInfo','false','ProInstId:0;Comment:准假;Action:同意;Approvers:U03,U04,;','')", p.Html);
             Assert.Equal("Approvers=U03,U04", p.Text("dataFields"));
             Assert.Equal("人事备案", _host.Get("Default.aspx?sn=" + pid + "_2&user=zhaoliu").Text("wfInfo_activityName"));
         }

@@ -79,8 +79,10 @@ namespace Framework.workflow.UI.Tests
             WebPage p = _host.Get("Default.aspx?fn=WFDemo%5CLeave&user=zhangsan");
             p = p.Post("wfInfo$wfDBtn", "办理", "wfInfo$txtFolio", "病假");
             Assert.Contains("GoPageByWindowModel('Dispose.aspx?fn=WFDemo\\\\Leave&act=s&folio=%e7%97%85%e5%81%87&user=zhangsan','wfInfo','wfInfo',false,'dialogHeight:460px;dialogWidth:630px;status:no;resizable:yes;scroll:yes;','wfInfo$wfDBtn','Days%3a3%3bType%3a%e5%b9%b4%e5%81%87')", p.Html);
-            p = p.Post("wfInfo", "wfInfo$wfDBtn", "wfInfo$valueHidden", "ProInstId:7;Comment:准假;Action:同意;Approvers:U03,U04,;");
-            Assert.Equal("办理：ProInstId=7;Comment=准假;Action=同意;Approvers=U03,U04,;", p.Text("eventLog"));
+            WebPage quoted = new WebPage(_host, "Default.aspx?fn=WFDemo%5CLeave%27&user=zhangsan", p.Response).Post("wfInfo$wfDBtn", "办理", "wfInfo$txtFolio", "病假");
+            Assert.Contains("GoPageByWindowModel('Dispose.aspx?fn=WFDemo\\\\Leave\\u0027&act=s&", quoted.Html);
+            p = p.Post("wfInfo", "wfInfo$wfDBtn", "wfInfo$valueHidden", "ProInstId:7;Comment:准假:三天;Action:同意;Approvers:U03,U04,;");
+            Assert.Equal("办理：ProInstId=7;Comment=准假:三天;Action=同意;Approvers=U03,U04,;", p.Text("eventLog"));
         }
 
         [Fact]
@@ -90,6 +92,8 @@ namespace Framework.workflow.UI.Tests
             WebPage p = _host.Get("Default.aspx?sn=" + pid + "_1&user=lisi");
             p = p.Post("wfInfo$wfRBtn", "转交");
             Assert.Contains("GoPageByWindowModel('Redirect.aspx?sn=" + pid + "_1&act=d&user=lisi','wfInfo','wfInfo',false,'dialogHeight:460px;dialogWidth:630px;status:no;resizable:yes;scroll:yes;','wfInfo$wfRBtn','D01')", p.Html);
+            WebPage quoted = new WebPage(_host, "Default.aspx?sn=" + pid + "_1%27&user=lisi", p.Response).Post("wfInfo$wfRBtn", "转交");
+            Assert.Contains("GoPageByWindowModel('Redirect.aspx?sn=" + pid + "_1\\u0027&act=d&user=lisi'", quoted.Html);
             p = p.Post("wfInfo", "wfInfo$wfRBtn", "wfInfo$valueHidden", "U04");
             Assert.Equal("转交：UserId=U04", p.Text("eventLog"));
         }

@@ -748,7 +748,7 @@ namespace Framework.workflow.UI
                     if ("" != subParams[0].ToString().Trim())
                         this.proInstId = Convert.ToInt32(subParams[0].ToString().Split(':')[1]);
                     if ("" != subParams[1].ToString().Trim())
-                        this._comment = subParams[1].ToString().Split(':')[1];
+                        this._comment = subParams[1].ToString().Split(new char[] { ':' }, 2)[1];
                     if ("" != subParams[2].ToString().Trim())
                         this._action = subParams[2].ToString().Split(':')[1];
                     if (null != subParams && subParams.Length > 3)
@@ -817,13 +817,13 @@ namespace Framework.workflow.UI
             fName = Page.Request.QueryString["fn"];
             if (!(string.IsNullOrEmpty(fullname)) && IsStartPage)
             {
-                urlparams = "?fn=" + fullname.Replace("\\", @"\\") + "&act=s";
+                urlparams = "?fn=" + HttpUtility.JavaScriptStringEncode(fullname) + "&act=s";
             }
             else
             {
                 if (!(string.IsNullOrEmpty(sn)) && !IsStartPage)
                 {
-                    urlparams = "?sn=" + sn + "&act=d";
+                    urlparams = "?sn=" + HttpUtility.JavaScriptStringEncode(sn) + "&act=d";
                 }
             }
 
@@ -916,7 +916,7 @@ namespace Framework.workflow.UI
                 string targetScpt = "wfInfomation";
 
                 cs.RegisterStartupScript(t, targetScpt, "<script>javascript:GoPageByWindowModel('"
-                    + Page.ResolveClientUrl(GoDisposePage + urlparams + "&folio=" + HttpUtility.UrlEncode(folioTextBox.Text, Encoding.UTF8) + "&user=" + CurrentLoginId) + "','"
+                    + Page.ResolveClientUrl(GoDisposePage + urlparams + "&folio=" + HttpUtility.UrlEncode(folioTextBox.Text, Encoding.UTF8) + "&user=" + HttpUtility.JavaScriptStringEncode(CurrentLoginId)) + "','"
                     + this.ClientID + "','" + this.UniqueID + "',false,'" + strStyle + "','" + disposeButton.UniqueID + "','" + HttpUtility.UrlEncode(KeyParams, Encoding.UTF8) + "');</script>");
             }
             #endregion 内部办理
@@ -940,7 +940,7 @@ namespace Framework.workflow.UI
                 Type t = this.GetType();
                 string targetScpt = "wfInfomation";
 
-                cs.RegisterStartupScript(t, targetScpt, "<script>javascript:GoPageByWindowModel('" + Page.ResolveClientUrl(GoRedirectPage + urlparams + "&user=" + CurrentLoginId) + "','"
+                cs.RegisterStartupScript(t, targetScpt, "<script>javascript:GoPageByWindowModel('" + Page.ResolveClientUrl(GoRedirectPage + urlparams + "&user=" + HttpUtility.JavaScriptStringEncode(CurrentLoginId)) + "','"
                     + this.ClientID + "','" + this.UniqueID + "',false,'" + strStyle + "','" + redirectButton.UniqueID + "','" + _departId + "');</script>");
             }
         }

@@ -407,8 +407,8 @@ namespace Framework.workflow.UI
                             + "function redirectReturnMsg(_DialogControlID_,commPickerUniqueID,AutoPostBack,_value,_text) "
                             + "{ "
                             + "var obj = window.dialogArguments.document.forms[0]; "
-                            + "var ctrlText = eval(\"obj.\" + _DialogControlID_+ \"_textHidden\") ; "
-                            + "var ctrlValue = eval(\"obj.\" + _DialogControlID_ + \"_valueHidden\") ;  "
+                            + "var ctrlText = obj[_DialogControlID_ + \"_textHidden\"] ; "
+                            + "var ctrlValue = obj[_DialogControlID_ + \"_valueHidden\"] ;  "
                             + "ctrlText.value = _text; ctrlValue.value = _value; window.close();  "
                             + "}"
                             + "</script>").RenderControl(writer);

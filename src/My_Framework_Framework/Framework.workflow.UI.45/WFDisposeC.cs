@@ -839,8 +839,8 @@ namespace Framework.workflow.UI
 				Page.ClientScript.RegisterStartupScript(this.GetType(), "disposeControl", 
 					"<script>javascript:disposeReturnMsg('" 
 					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["_DialogControlID_"].ToString()) + "','" 
-					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["commPickerUniqueID"].ToString()) + "',"
-					+ Page.Request.QueryString["AutoPostBack"].ToString() + ",'"
+					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["commPickerUniqueID"].ToString()) + "','"
+					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["AutoPostBack"].ToString()) + "','"
 					+ HttpUtility.JavaScriptStringEncode(returnValueProc.ToString()) + "','');</script>");
 			}
 		}
@@ -882,7 +882,7 @@ namespace Framework.workflow.UI
 			if (AutoTheme)
 				new LiteralControl("<link rel=\"stylesheet\" href=" + GetUrl(DefaultUICSS) + " type=\"text/css\" />").RenderControl(writer);
 			new LiteralControl("<script>function showSaveCommentDIV() { var sbtxt = document.getElementById('saveCommentDIV'); if( (null!=sbtxt && sbtxt.style.display == 'none')){ sbtxt.style.display = 'block'; return false;} if( (null!=sbtxt && sbtxt.style.display == 'block')){ sbtxt.style.display = 'none'; return false;}  }</script>").RenderControl(writer);
-			new LiteralControl("<script>function disposeReturnMsg(_DialogControlID_,commPickerUniqueID,AutoPostBack,_value,_text) { var obj = window.dialogArguments.document.forms[0]; var ctrlText = eval(\"obj.\" + _DialogControlID_+ \"_textHidden\") ; var ctrlValue = eval(\"obj.\" + _DialogControlID_ + \"_valueHidden\") ;  ctrlText.value = _text; ctrlValue.value = _value; window.close();  }</script>").RenderControl(writer);
+			new LiteralControl("<script>function disposeReturnMsg(_DialogControlID_,commPickerUniqueID,AutoPostBack,_value,_text) { var obj = window.dialogArguments.document.forms[0]; var ctrlText = obj[_DialogControlID_ + \"_textHidden\"] ; var ctrlValue = obj[_DialogControlID_ + \"_valueHidden\"] ;  ctrlText.value = _text; ctrlValue.value = _value; window.close();  }</script>").RenderControl(writer);
 			vs.RenderControl(writer);
 			rfv.RenderControl(writer);
 

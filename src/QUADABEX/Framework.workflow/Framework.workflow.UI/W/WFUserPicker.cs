@@ -594,7 +594,7 @@ namespace Framework.workflow.UI
                                                           "'} function getErrorFileMsg(){return '" + FileErrorMsg +
                                                           "'} function getxmlserviceUrl(){ return '" + _webServiceUrl +
                                                           "'} function getMaxSelectedCount(){ return '" + MaxSelectedCount +
-                                                          "'}  function getTreeRoofId(){ return '" + RoofDPID +
+                                                          "'}  function getTreeRoofId(){ return '" + HttpUtility.JavaScriptStringEncode(RoofDPID) +
                                                           "'}</script>");
 
             writer.Write("<div style=\" width:615px;\" class=\"userPicker_Style\">");
