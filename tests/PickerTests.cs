@@ -56,8 +56,11 @@ namespace Framework.workflow.UI.Tests
             Assert.DoesNotMatch("<div id=\"userPicker_ADLL\"[^$]*title=", p.Html);
             Assert.Contains("function getMaxSelectedCount(){ return '3'}", p.Html);
             Assert.Contains("function getMaxErrorMsg(){return '只能选择3个用户'}", p.Html);
+            int pid = DisposeTests.StartLeave(_host, "选人");
+            Assert.DoesNotContain("财务部", _host.Get("Redirect.aspx?sn=" + pid + "_1&act=d&user=lisi&eventArgument=D03" + DisposeTests.Dialog).Html);
             p = p.Post("userPicker$selected_postback", "李四|U02;周八|U06", "ok", "确定");
             Assert.Equal("李四|U02;周八|U06;", p.Text("selected"));
+            Assert.Matches("<div id=\"userPicker_NULL\" class=\"pickerTree\">.*集团总部.*财务部", p.Html);
             Assert.Equal(new[] { "U02", "U06" }, p.Options("userPicker_selectedNRUser").Select(o => o.Item2));
             Assert.Equal("王五|U03;", p.Post("userPicker$selected_postback", "王五|U03", "ok", "确定").Text("selected"));
             p = p.Post("userPicker$selected_postback", "李四|U02;周八|U06;王五|U03;赵六|U04", "ok", "确定");

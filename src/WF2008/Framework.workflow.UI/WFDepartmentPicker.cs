@@ -582,9 +582,9 @@ namespace Framework.workflow.UI
             }
 
         }
-        //因原服务器上无法读取文件，所以返回值改为静态变量
-        private static XmlDocument _tempDoc =null;
-        private static XmlNode _tempNode = null;
+        //因原服务器上无法读取文件，所以返回值保存在控件实例的变量中，每次请求各自取回
+        private XmlDocument _tempDoc =null;
+        private XmlNode _tempNode = null;
 
         /// <summary>
         /// 获取绑定源
@@ -595,7 +595,7 @@ namespace Framework.workflow.UI
 
             try
             {
-                if (!Page.IsPostBack)
+                if (null == _tempDoc)
                 {
                     using (WFStationService.PickerService ss = new WFStationService.PickerService())
                     {

@@ -58,7 +58,7 @@ namespace Framework.workflow.UI
         private CheckBox _checkBox;
 
         private XmlDocument _xmlLeftDataSource;
-        private static XmlDocument _tempDoc = null;
+        private XmlDocument _tempDoc = null;
 
         private string _webServiceUrlKey;
         private string _webServiceUrl;
@@ -948,7 +948,7 @@ namespace Framework.workflow.UI
 
             try
             {
-                if (!this.Page.IsPostBack)
+                if (null == _tempDoc)
                 {
                     using (PickerService ps = new PickerService())
                     {
