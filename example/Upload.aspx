@@ -3,19 +3,26 @@
     // 规则由查询参数设定：ext（允许的格式）、size（KB）、must、readonly、maxatt
     protected void Page_PreInit(object sender, EventArgs e)
     {
-        if (null != Request.QueryString["ext"])
-            upload.ValidExt = (WFUpLoadC.validExtList)Enum.Parse(typeof(WFUpLoadC.validExtList), Request.QueryString["ext"]);
         if (null != Request.QueryString["size"])
             upload.MaxUploadSize = Convert.ToDouble(Request.QueryString["size"]);
+        upload.ReadOnly = "1" == Request.QueryString["readonly"];
+    }
+
+    // 保存在视图状态中的规则只在首次加载时设定
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (IsPostBack)
+            return;
+        if (null != Request.QueryString["ext"])
+            upload.ValidExt = (WFUpLoadC.validExtList)Enum.Parse(typeof(WFUpLoadC.validExtList), Request.QueryString["ext"]);
         if (null != Request.QueryString["maxatt"])
             upload.MaxAttCount = Convert.ToInt32(Request.QueryString["maxatt"]);
         upload.MustUpload = "1" == Request.QueryString["must"];
-        upload.ReadOnly = "1" == Request.QueryString["readonly"];
     }
 
     protected void upload_Uploaded(object sender, WFUpLoadC.UploadedArgs e)
     {
-        eventLog.Text = "上传：" + e.OriginalfileName + "," + e.FileSize;
+        eventLog.Text = "上传：" + HttpUtility.HtmlEncode(e.OriginalfileName) + "," + e.FileSize;
     }
 
     protected void upload_RemoveFile(object sender, WFUpLoadC.RemoveFileArgs e)

@@ -9,7 +9,7 @@ using Xunit;
 namespace Framework.workflow.UI.Tests
 {
     /// <summary>
-    /// 附件 WFUpLoadC（Upload.aspx）。附件列表由控件的静态数据表保存，各页面共用
+    /// 附件 WFUpLoadC（Upload.aspx）。附件列表保存在控件的视图状态中，每个页面各自一份
     /// </summary>
     [Collection("host")]
     public class UploadTests
@@ -34,7 +34,7 @@ namespace Framework.workflow.UI.Tests
         /// </summary>
         private static Match Listed(WebPage p, string name)
         {
-            return Regex.Match(p.Html, "__doPostBack2\\('upload','(action=_download&filename=([^&]*)&originalfilename=" + Regex.Escape(name) + ")'\\)\">" + Regex.Escape(name) + "</a></td><td width=100 align=right>(\\d+)</td>");
+            return Regex.Match(p.Html, "__doPostBack2\\('upload','(action=_download&filename=([^&]*)&originalfilename=" + Regex.Escape(HttpUtility.UrlEncode(name)) + ")'\\)\">" + Regex.Escape(HttpUtility.HtmlEncode(name)) + "</a></td><td width=100 align=right>(\\d+)</td>");
         }
 
         private static string[] AttIds(WebPage p)
@@ -54,6 +54,7 @@ namespace Framework.workflow.UI.Tests
             Assert.Equal(Path.Combine(_host.Site, "App_Data", "uploads") + "/", Path.GetDirectoryName(stored) + "/");
             Assert.Matches("^[0-9a-f]{32}\\.doc$", Path.GetFileName(stored));
             Assert.Equal(bytes, System.IO.File.ReadAllBytes(stored));
+            Assert.False(Listed(_host.Get("Upload.aspx"), "季度报告.doc").Success);
         }
 
         [Fact]
@@ -89,37 +90,35 @@ namespace Framework.workflow.UI.Tests
         public void DownloadAnswersStoredBytesUnderOriginalName()
         {
             byte[] bytes = Encoding.UTF8.GetBytes("合同正文 v2");
-            WebPage p = Upload(_host.Get("Upload.aspx"), "合同.doc", bytes);
-            string argument = Listed(p, "合同.doc").Groups[1].Value;
+            WebPage p = Upload(_host.Get("Upload.aspx"), "O'Brien & 合同.doc", bytes);
+            string argument = Listed(p, "O'Brien & 合同.doc").Groups[1].Value;
             WebPage file = p.Post("__EVENTTARGET", "upload", "__EVENTARGUMENT", argument);
             Assert.Equal(bytes, file.Response.Content.ReadAsByteArrayAsync().Result);
             Assert.Equal("attachment", file.Response.Content.Headers.ContentDisposition.DispositionType);
-            Assert.Equal(HttpUtility.UrlEncode("合同.doc", Encoding.UTF8), file.Response.Content.Headers.ContentDisposition.FileName);
+            Assert.Equal(HttpUtility.UrlEncode("O'Brien & 合同.doc", Encoding.UTF8), file.Response.Content.Headers.ContentDisposition.FileName);
         }
 
         [Fact]
         public void MustUploadReadOnlyAndMaxAttCountRules()
         {
-            WebPage p = _host.Get("Upload.aspx");
-            if (AttIds(p).Length > 0)
-                p = p.Post("upload", string.Join(",", AttIds(p)), "upload$upload_innerBtnRemove", "移除附件");
-            Assert.Empty(AttIds(p));
-            p = _host.Get("Upload.aspx?must=1");
+            WebPage p = _host.Get("Upload.aspx?must=1");
             Assert.Contains("请上传附件", p.Post("validateBtn", "提交").Text("summary"));
             p = Upload(p, "附件.doc", new byte[] { 3 });
             Assert.DoesNotContain("请上传附件", p.Post("validateBtn", "提交").Text("summary"));
+            p = p.Post("upload", AttIds(p)[0], "upload$upload_innerBtnRemove", "移除附件");
+            Assert.Contains("请上传附件", p.Post("validateBtn", "提交").Text("summary"));
 
-            p = _host.Get("Upload.aspx?readonly=1");
+            p = new WebPage(_host, "Upload.aspx?readonly=1", Upload(_host.Get("Upload.aspx"), "只读.doc", new byte[] { 4 }).Response).Post();
             Assert.Contains("class='uploadReadonlyLink'", p.Html);
             Assert.DoesNotContain("type=\"file\"", p.Html);
             Assert.DoesNotContain("移除附件", p.Html);
             Assert.Empty(AttIds(p));
 
-            p = _host.Get("Upload.aspx?maxatt=1");
+            p = Upload(_host.Get("Upload.aspx?maxatt=1"), "附件.doc", new byte[] { 5 });
             Assert.DoesNotContain("type=\"file\"", p.Html);
             Assert.DoesNotContain("value=\"上传\"", p.Html);
             Assert.Contains("value=\"移除附件\"", p.Html);
-            Assert.Contains("type=\"file\"", _host.Get("Upload.aspx?maxatt=2").Html);
+            Assert.Contains("type=\"file\"", Upload(_host.Get("Upload.aspx?maxatt=2"), "附件.doc", new byte[] { 5 }).Html);
         }
     }
 }

@@ -301,8 +301,6 @@ namespace Framework.workflow.UI
 		private string sn;
 		private LinkButton downloadB;
 
-		static DataTable _uploadFileDataSource=null;
-
 		private string _prefix="ful";
 
 		static readonly object UploadKey = new object ();
@@ -449,7 +447,7 @@ namespace Framework.workflow.UI
 					if(para!=null && para.Length==2 && para[1].Trim().ToLower()=="_download")//调用文件下载处理函数
 					{
 						string originalFileName=HttpUtility.UrlDecode(evts[1].Split('=')[1]);
-						string fileNameStored=evts[2].Split('=')[1];                                                                                                                                                                        
+						string fileNameStored=HttpUtility.UrlDecode(evts[2].Split('=')[1]);                                                                                                                                                                        
 						
 						WFHelper.DownLoadData(originalFileName,fileNameStored,this.Page);
 					}
@@ -471,13 +469,13 @@ namespace Framework.workflow.UI
 		{
 			get
 			{
-				if(null==_uploadFileDataSource)
-					_uploadFileDataSource=InitUploadSource();
-				return _uploadFileDataSource;	
+				if(null==ViewState["UploadFileDataSource"])
+					ViewState["UploadFileDataSource"]=InitUploadSource();
+				return (DataTable)ViewState["UploadFileDataSource"];	
 			}
 			set
 			{
-				_uploadFileDataSource=value;
+				ViewState["UploadFileDataSource"]=value;
 			}
 		}
 
@@ -573,9 +571,9 @@ namespace Framework.workflow.UI
 				return;
 
 			//根据UploadFileDataSource显示附件
+			CountOfAttachments = UploadFileDataSource.Rows.Count;
 			if(null!=UploadFileDataSource && 0<UploadFileDataSource.Rows.Count)
 			{
-				CountOfAttachments = UploadFileDataSource.Rows.Count;
 				//拼附件明细的html
 				System.Text.StringBuilder sb=new System.Text.StringBuilder();
 				if(m_countOfAttachments>0)
@@ -589,7 +587,7 @@ namespace Framework.workflow.UI
 						{
 							//加一个input用于记录附件ID
 							sb.Append("<input id="+this.ID+" name="+this.ID+" type=checkbox value="+UploadFileDataSource.Rows[i]["attid"].ToString().Trim()+">");
-							sb.Append("</td><td><a title=\"点击下载\" href='#' onclick=\"__doPostBack2('" + this.UniqueID + "','action=_download&filename=" + HttpUtility.UrlEncode(UploadFileDataSource.Rows[i]["filename"].ToString().Trim()) + "&originalfilename=" + UploadFileDataSource.Rows[i]["originalfilename"].ToString().Trim() + "')\">" + UploadFileDataSource.Rows[i]["originalfilename"].ToString().Trim() + "</a></td>");
+							sb.Append("</td><td><a title=\"点击下载\" href='#' onclick=\"__doPostBack2('" + this.UniqueID + "','action=_download&filename=" + HttpUtility.UrlEncode(UploadFileDataSource.Rows[i]["filename"].ToString().Trim()) + "&originalfilename=" + HttpUtility.UrlEncode(UploadFileDataSource.Rows[i]["originalfilename"].ToString().Trim()) + "')\">" + HttpUtility.HtmlEncode(UploadFileDataSource.Rows[i]["originalfilename"].ToString().Trim()) + "</a></td>");
 							sb.Append("<td width=100 align=right>" + UploadFileDataSource.Rows[i]["filesize"].ToString().Trim() + "</td>");
 							if(AllowEditAttach)
 							{
@@ -604,7 +602,7 @@ namespace Framework.workflow.UI
 						else
 						{
 							sb.Append("&nbsp;");
-							sb.Append("</td><td><a class='uploadReadonlyLink' title=\"点击下载\" href='#' onclick=\"__doPostBack2('" + this.UniqueID + "','action=_download&filename=" + HttpUtility.UrlEncode(UploadFileDataSource.Rows[i]["filename"].ToString().Trim()) + "&originalfilename=" + UploadFileDataSource.Rows[i]["originalfilename"].ToString().Trim() + "')\">" + UploadFileDataSource.Rows[i]["originalfilename"].ToString().Trim() + "</a></td>");
+							sb.Append("</td><td><a class='uploadReadonlyLink' title=\"点击下载\" href='#' onclick=\"__doPostBack2('" + this.UniqueID + "','action=_download&filename=" + HttpUtility.UrlEncode(UploadFileDataSource.Rows[i]["filename"].ToString().Trim()) + "&originalfilename=" + HttpUtility.UrlEncode(UploadFileDataSource.Rows[i]["originalfilename"].ToString().Trim()) + "')\">" + HttpUtility.HtmlEncode(UploadFileDataSource.Rows[i]["originalfilename"].ToString().Trim()) + "</a></td>");
 							sb.Append("<td width=100 align=right>" + UploadFileDataSource.Rows[i]["filesize"].ToString().Trim() + "</td>");
 							if(AllowEditAttach)
 							{
@@ -643,7 +641,7 @@ namespace Framework.workflow.UI
 				}
 
 
-				if(m_countOfAttachments >= m_maxAttachCount)
+				if(m_countOfAttachments >= MaxAttCount)
 				{
 					this.Controls[1].Visible = false;
 					this.Controls[3].Visible = false;
@@ -712,7 +710,7 @@ namespace Framework.workflow.UI
 					bool validateOk=false;
 					string errMessage="";
 
-					switch(m_validExt)
+					switch(ValidExt)
 					{
 						case validExtList.All:
 							validateOk=true;
@@ -960,7 +958,7 @@ namespace Framework.workflow.UI
 			IsValid=true;
 			if(Enabled && DocIDValue!="")
 			{
-				if(m_mustupload)
+				if(MustUpload)
 				{
 					if(CountOfAttachments<=0)
 						IsValid=false;
