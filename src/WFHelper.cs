@@ -408,12 +408,10 @@ namespace Framework.workflow.UI
             s.Close();
         }
 
-        internal static void DownLoadData(string fn, string ofn, Page page)
+        internal static void DownLoadData(string fileName, string originalFileName, Page page)
         {
             try
             {
-                string fileName = fn;
-
                 string[] fileDetail = fileName.Split('/');
                 string dirName = "";
                 string nfn = "";
@@ -442,7 +440,7 @@ namespace Framework.workflow.UI
                 FileInfo TheFile = new FileInfo(dirName + "/" + nfn);
 
                 page.Response.AddHeader("content-type", "application/OCTET-STREAM;");
-                page.Response.AddHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(ofn, System.Text.Encoding.UTF8));
+                page.Response.AddHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(originalFileName, System.Text.Encoding.UTF8));
                 page.Response.AddHeader("Content-Length", TheFile.Length.ToString());
 
                 page.Response.WriteFile(TheFile.FullName);

@@ -446,10 +446,10 @@ namespace Framework.workflow.UI
 					string[] para=evts[0].Split('=');
 					if(para!=null && para.Length==2 && para[1].Trim().ToLower()=="_download")//调用文件下载处理函数
 					{
-						string originalFileName=HttpUtility.UrlDecode(evts[1].Split('=')[1]);
-						string fileNameStored=HttpUtility.UrlDecode(evts[2].Split('=')[1]);                                                                                                                                                                        
+						string fileNameStored=HttpUtility.UrlDecode(evts[1].Split('=')[1]);
+						string originalFileName=HttpUtility.UrlDecode(evts[2].Split('=')[1]);
 						
-						WFHelper.DownLoadData(originalFileName,fileNameStored,this.Page);
+						WFHelper.DownLoadData(fileNameStored,originalFileName,this.Page);
 					}
 				}                                            
 			}
