@@ -37,7 +37,7 @@ namespace Framework.workflow.UI
         /// <summary>
         /// 默认页脚样式
         /// </summary>
-        private string _pagerlCssClass = "WFCommentC_Pager";
+        private string _pagerCssClass = "WFCommentC_Pager";
         #endregion
 
         #region Class Properties
@@ -147,11 +147,11 @@ namespace Framework.workflow.UI
         {
             get
             {
-                return _pagerlCssClass;
+                return _pagerCssClass;
             }
             set
             {
-                _pagerlCssClass = value;
+                _pagerCssClass = value;
             }
         }
         private string _loginid;
@@ -288,7 +288,7 @@ namespace Framework.workflow.UI
                 //超时时间属性
                 var overTimeData = e.Row.Cells[5].Text;
 
-                var ActionTime = e.Row.Cells[4].Text;
+                var actionTime = e.Row.Cells[4].Text;
 
                 int totalSec = 0;
                 double actionTotalSec = 0;
@@ -303,9 +303,9 @@ namespace Framework.workflow.UI
                         e.Row.Cells[5].Text = "未配置";
                     else
                     {
-                        if (!string.IsNullOrEmpty(ActionTime))
+                        if (!string.IsNullOrEmpty(actionTime))
                         {
-                            double.TryParse(ActionTime, out actionTotalSec);
+                            double.TryParse(actionTime, out actionTotalSec);
 
                             //两个时间的差值。得出超时时间 
                             var temptime = actionTotalSec - totalSec;
@@ -324,9 +324,9 @@ namespace Framework.workflow.UI
                 }
 
                 //处理时间
-                if (!string.IsNullOrEmpty(ActionTime))
+                if (!string.IsNullOrEmpty(actionTime))
                 {
-                    double.TryParse(ActionTime, out actionTotalSec);
+                    double.TryParse(actionTime, out actionTotalSec);
 
                     //处理时间转换成天、小时、分、秒
                     e.Row.Cells[4].Text = (TimeSpan.FromSeconds(actionTotalSec).Days > 0 ? TimeSpan.FromSeconds(actionTotalSec).Days + "天" : "") + (TimeSpan.FromSeconds(actionTotalSec).Hours > 0 ? TimeSpan.FromSeconds(actionTotalSec).Hours + "小时" : "") + (TimeSpan.FromSeconds(actionTotalSec).Minutes > 0 ? TimeSpan.FromSeconds(actionTotalSec).Minutes + "分" : "") + (TimeSpan.FromSeconds(actionTotalSec).Seconds > 0 ? TimeSpan.FromSeconds(actionTotalSec).Seconds + "秒" : "");
@@ -380,7 +380,7 @@ namespace Framework.workflow.UI
         /// 生成演示用的数据源
         /// </summary>
         /// <returns></returns>
-        private DataTable SetDemo2Data()
+        private DataTable SetDemoData()
         {
             DataTable dt = new DataTable();
             dt.Columns.Add("ActName");

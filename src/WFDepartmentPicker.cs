@@ -533,8 +533,8 @@ namespace Framework.workflow.UI
             {
                 //从资源文件中获取
 
-                Assembly ass = System.Reflection.Assembly.GetExecutingAssembly();
-                stream = ass.GetManifestResourceStream(DefaultUIAdvanceXSLT);
+                Assembly asm = Assembly.GetExecutingAssembly();
+                stream = asm.GetManifestResourceStream(DefaultUIAdvanceXSLT);
 
                 xd = new XmlDocument();
                 xd.Load(stream);

@@ -33,7 +33,7 @@ namespace Framework.workflow.UI
 		private TextBox commentTextBox;      //处理意见文本框
 		private TextBox commentNameTextBox;  //添加常用意见名称文本框
 		private System.Web.UI.WebControls.ListBox actionListBox;    //选择操作框
-		private LinkButton saveLabel;        //保存常用意见的link btn
+		private LinkButton saveCommentLB;    //保存常用意见的link btn
 		private LinkButton delCommentLB;     //删除常用意见的link btn
 		private Label commentTitle;          //“处理意见”标题
 		private Label actionTitle;           //“选择操作”标题
@@ -385,17 +385,17 @@ namespace Framework.workflow.UI
 			if(null != _handlers)
 				_handlers(this, e);
 		}
-		private static readonly object actionSelectdChangeKey = new object();
+		private static readonly object actionSelectedChangeKey = new object();
 		/// <summary>
 		/// 选择操作框选择改变的事件
 		/// </summary>
 		[Description("选择操作框选择改变的事件")]
 		public event EventHandler ActionSelectedChange{
 			add{
-				Events.AddHandler(actionSelectdChangeKey, value);
+				Events.AddHandler(actionSelectedChangeKey, value);
 			}
 			remove{
-				Events.RemoveHandler(actionSelectdChangeKey, value);
+				Events.RemoveHandler(actionSelectedChangeKey, value);
 			}
 		}
 		/// <summary>
@@ -403,7 +403,7 @@ namespace Framework.workflow.UI
 		/// </summary>
 		/// <param name="e"></param>
 		protected virtual void OnActionSelectedChange(EventArgs e){
-			EventHandler _handlers = (EventHandler) Events[actionSelectdChangeKey];
+			EventHandler _handlers = (EventHandler) Events[actionSelectedChangeKey];
 			if(null != _handlers)
 				_handlers(this, e);
 		}
@@ -680,11 +680,11 @@ namespace Framework.workflow.UI
 			actionTitle.ID			= "actionLbl";
 			actionTitle.Text		= "选择操作";
 			//保存常用意见
-			saveLabel				= new LinkButton();
-			saveLabel.ID			= "saveLbl";
-			saveLabel.Text			= "保存常用意见：";
-			saveLabel.CausesValidation = false;
-			saveLabel.Click			+= new EventHandler(saveLabel_Click);
+			saveCommentLB			= new LinkButton();
+			saveCommentLB.ID		= "saveLbl";
+			saveCommentLB.Text		= "保存常用意见：";
+			saveCommentLB.CausesValidation = false;
+			saveCommentLB.Click		+= new EventHandler(saveCommentLB_Click);
 			//删除常用意见
 			delCommentLB			= new LinkButton();
 			delCommentLB.ID			= "delCommentLB";
@@ -736,7 +736,7 @@ namespace Framework.workflow.UI
 			Controls.Add(saveActionBtn);
 			Controls.Add(commentTitle);
 			Controls.Add(actionTitle);
-			Controls.Add(saveLabel);
+			Controls.Add(saveCommentLB);
 			Controls.Add(actionListBox);
 			Controls.Add(commentTextBox);
 			Controls.Add(commentddlist);
@@ -770,9 +770,9 @@ namespace Framework.workflow.UI
 		//删除常用意见
 		private void delCommentLB_Click(object sender, EventArgs e)
 		{
-			WFHelper W = new WFHelper(loginid);
+			WFHelper helper = new WFHelper(loginid);
 			if (commentddlist.SelectedIndex > 0){
-				COftenComments comments = W.GetOftenComments(loginid);
+				COftenComments comments = helper.GetOftenComments(loginid);
 				if ( null != comments){
 					IOftenComment item = comments[(commentddlist.SelectedValue).Trim()];
 					if (null != item)
@@ -844,12 +844,12 @@ namespace Framework.workflow.UI
 					+ HttpUtility.JavaScriptStringEncode(returnValueProc.ToString()) + "','');</script>");
 			}
 		}
-		private void saveLabel_Click(object sender, EventArgs e)
+		private void saveCommentLB_Click(object sender, EventArgs e)
 		{
-			WFHelper W = new WFHelper(loginid);
+			WFHelper helper = new WFHelper(loginid);
 			//保存常用意见
 			if (commentddlist.SelectedIndex == 0 && commentTextBox.Text.Trim() != ""){
-				IOftenComment ioft = W.CreateOftenComment();
+				IOftenComment ioft = helper.CreateOftenComment();
 				ioft.LoginId = loginid;
 				ioft.OComment = commentTextBox.Text.Trim();
 				if (ioft.AddComment())
@@ -857,7 +857,7 @@ namespace Framework.workflow.UI
 			}
 				//更新常用意见
 			else{
-				COftenComments comments = W.GetOftenComments(loginid);
+				COftenComments comments = helper.GetOftenComments(loginid);
 				if ( null != comments){
 					IOftenComment item = comments[(commentddlist.SelectedValue).Trim()];
 					if (null != item)
@@ -931,7 +931,7 @@ namespace Framework.workflow.UI
 			//常用意见相关
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, Cell_CCCssClass);
 			writer.RenderBeginTag(HtmlTextWriterTag.Td);			
-			saveLabel.RenderControl(writer);
+			saveCommentLB.RenderControl(writer);
 			commentddlist.RenderControl(writer);
 			delCommentLB.RenderControl(writer);
 			
@@ -1099,7 +1099,7 @@ namespace Framework.workflow.UI
 			}
 			if (null != LinkButtonStyle)
 			{
-				saveLabel.ApplyStyle( LinkButtonStyle );
+				saveCommentLB.ApplyStyle( LinkButtonStyle );
 			}
 			saveActionBtn.Visible = SaveABVisible;
 			selectActionBtn.Visible = SelectABVisible;
@@ -1109,8 +1109,8 @@ namespace Framework.workflow.UI
 			ListItemCollection items = new ListItemCollection();
 			if (null != act && act.Trim().ToLower() == "d" && null != sn && sn.Trim() != "")
 			{
-				WFHelper W = new WFHelper(loginid);
-				IWFWorklistItem item = W.OpenWorklistItem(sn);
+				WFHelper helper = new WFHelper(loginid);
+				IWFWorklistItem item = helper.OpenWorklistItem(sn);
 				if (null != item.Actions && item.Actions.Count > 0)
 				{
 					foreach (IWFAction action in item.Actions)
@@ -1161,8 +1161,8 @@ namespace Framework.workflow.UI
 		{
 			if ( null != act && act.Trim().ToLower() == "d" && null != sn && sn.Trim() != "")
 			{//处理工作项的时候初始化环境数据
-				WFHelper W = new WFHelper(loginid);
-				IWFWorklistItem item = W.OpenWorklistItem(sn);
+				WFHelper helper = new WFHelper(loginid);
+				IWFWorklistItem item = helper.OpenWorklistItem(sn);
 				_activityName = item.ActDestInst.Name;
 
 			}
@@ -1194,20 +1194,20 @@ namespace Framework.workflow.UI
 		private bool ApproveWorkListItem()
 		{
 			bool retb = false;
-			WFHelper W = new WFHelper(loginid);
+			WFHelper helper = new WFHelper(loginid);
 			Hashtable processHt = new Hashtable();
 			Hashtable activeHt = new Hashtable();
 			GetArgs(startParams, ref processHt, ref activeHt);
 			
 			if (null != act && act.Trim().ToLower() == "d" && null != sn && sn.Trim() != "")
 			{//处理工作项的时候遍历附加的posts去生成dataFields以及处理当前工作项
-				retb = W.FinishWorklistItem(commentTextBox.Text, sn, actionListBox.SelectedValue, activeHt, processHt);
+				retb = helper.FinishWorklistItem(commentTextBox.Text, sn, actionListBox.SelectedValue, activeHt, processHt);
 			}
 			else if (null != act && act.Trim().ToLower() == "s" && null != fullname && fullname.Trim() != "" )
 			{//发起工作项的时候判断是否可以发起工作项
 				if (folio == null || "" == folio.Trim())
 					throw new System.ArgumentNullException("没有流程标题");
-				pid = W.StartProcessInstance(fullname, folio, processHt); 
+				pid = helper.StartProcessInstance(fullname, folio, processHt); 
 				retb = true;
 			}
 			return retb;

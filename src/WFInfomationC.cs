@@ -35,7 +35,6 @@ namespace Framework.workflow.UI
         private string sn;
         private string timeNow = "";
         private string pid;
-        private string fName;
         private string urlparams;
         private string _viewBText = "查看流程图";
         private string _saveDraftBText = "保存草稿";
@@ -459,7 +458,7 @@ namespace Framework.workflow.UI
 
         #region 关键属性
         // KeyParam属性，MVP控件的一个属性，逻辑控制关键属性
-        string _startParams = String.Empty;
+        string _keyParams = String.Empty;
 
         [Category("WFCAttr"), 
             Description("影响流程流转的全局关键参数，参数格式：“参数名:参数值”，多个参数时以分号分隔，如：“参数名1:参数值1;参数名2:参数值2”"),
@@ -467,8 +466,8 @@ namespace Framework.workflow.UI
             Browsable(false)]
         public string KeyParams
         {
-            get { return _startParams; }
-            set { _startParams = value; }
+            get { return _keyParams; }
+            set { _keyParams = value; }
         }
 
         bool _AutoTheme = true;
@@ -814,7 +813,6 @@ namespace Framework.workflow.UI
             fullname = Page.Request.QueryString["fn"];
             sn = Page.Request.QueryString["sn"];
             pid = Page.Request.QueryString["pid"];
-            fName = Page.Request.QueryString["fn"];
             if (!(string.IsNullOrEmpty(fullname)) && IsStartPage)
             {
                 urlparams = "?fn=" + HttpUtility.JavaScriptStringEncode(fullname) + "&act=s";
@@ -857,9 +855,9 @@ namespace Framework.workflow.UI
                     activityNameContent.Text = pWFWorklistItem.ActDestInst.Name;
 
                 }
-                else if (!(String.IsNullOrEmpty(pid)) && !(String.IsNullOrEmpty(fName)) && !IsStartPage)
+                else if (!(String.IsNullOrEmpty(pid)) && !(String.IsNullOrEmpty(fullname)) && !IsStartPage)
                 {
-                    IWFProcessInstance pWFProInst = wfHelper.GetFinishedPro(Convert.ToInt32(pid), fName);
+                    IWFProcessInstance pWFProInst = wfHelper.GetFinishedPro(Convert.ToInt32(pid), fullname);
                     if (null == pWFProInst) throw new NullReferenceException("没有相应的流程信息");
                     processNameContent.Text = pWFProInst.CName;
                     requestUserContent.Text = wfHelper.GetUserInfo("loginid", pWFProInst.Originator).Username;

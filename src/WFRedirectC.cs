@@ -291,7 +291,7 @@ namespace Framework.workflow.UI
         private System.Web.UI.WebControls.Label activityNameTitle;
         private System.Web.UI.WebControls.Label activityNameContent;
         private System.Web.UI.WebControls.Label folioTitle;
-        private System.Web.UI.WebControls.Label folioContenr;
+        private System.Web.UI.WebControls.Label folioContent;
         private WFUserPicker wfUPicker;
         
         private System.Web.UI.WebControls.Button redirectBtn;
@@ -335,8 +335,8 @@ namespace Framework.workflow.UI
             folioTitle.ID = "lblfolio";
             folioTitle.Text = "流程标题：";
 
-            folioContenr = new System.Web.UI.WebControls.Label();
-            folioContenr.ID = "folio";
+            folioContent = new System.Web.UI.WebControls.Label();
+            folioContent.ID = "folio";
 
             redirectBtn = new Button();
             redirectBtn.ID = "redirectBtn";
@@ -361,7 +361,7 @@ namespace Framework.workflow.UI
             this.Controls.Add(activityNameTitle);
             this.Controls.Add(activityNameContent);
             this.Controls.Add(folioTitle);
-            this.Controls.Add(folioContenr);
+            this.Controls.Add(folioContent);
 
             this.Controls.Add(wfUPicker);
 
@@ -529,7 +529,7 @@ namespace Framework.workflow.UI
                 activityNameTitle.ApplyStyle(LabelStyle);
                 activityNameContent.ApplyStyle(LabelStyle);
                 folioTitle.ApplyStyle(LabelStyle);
-                folioContenr.ApplyStyle(LabelStyle);
+                folioContent.ApplyStyle(LabelStyle);
             }
   
 

@@ -855,12 +855,12 @@ namespace Framework.workflow.UI
 			if(null!=UploadFileDataSource)
 			{
 				//先从request中获得附件ID
-				string attachementIDForRemove=this.Page.Request[controlID];
+				string attachmentIDForRemove=this.Page.Request[controlID];
 				//如果附件为空则无删除动作
-				if(null!=attachementIDForRemove)
+				if(null!=attachmentIDForRemove)
 				{
 					//fileidList为附件ID数组
-					string[] fileidList=attachementIDForRemove.ToString().Split(',');
+					string[] fileidList=attachmentIDForRemove.ToString().Split(',');
 					//从数组中循环得到每个附件ID
 					foreach  (string attachIDforRemove in fileidList)
 					{
@@ -877,7 +877,7 @@ namespace Framework.workflow.UI
 						}
 					}
 				}
-				OnRemoveFile(new RemoveFileArgs(attachementIDForRemove));
+				OnRemoveFile(new RemoveFileArgs(attachmentIDForRemove));
 			}
 		}
 
