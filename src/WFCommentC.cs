@@ -232,7 +232,7 @@ namespace Framework.workflow.UI
                 }
                 else if (!string.IsNullOrEmpty(sn))//如果没有传递pid，则试着根据流程编号来获得实例编号
                 {
-                    commentDS = wfh.GetComments(Convert.ToInt32((sn.Split('_'))[0]));
+                    commentDS = wfh.GetComments(Convert.ToInt32(sn.Split('_')[0]));
                 }
 
 

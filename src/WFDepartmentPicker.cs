@@ -544,7 +544,6 @@ namespace Framework.workflow.UI
                 text.Append(xd.InnerXml);
                 text.Replace("__$departListDiv$__", lid);
                 text.Replace("__$departPickerDivId$__", this.ClientID+ "_" + lid);
-                xd = null;
                 xd = new XmlDocument();
                 // 根据控件的ID 生成唯一的链接ID，这样在多次使用此控件的情况下才不会出错。
                 xd.LoadXml(text.ToString());

@@ -774,7 +774,7 @@ namespace Framework.workflow.UI
 			if (commentddlist.SelectedIndex > 0){
 				COftenComments comments = helper.GetOftenComments(loginid);
 				if ( null != comments){
-					IOftenComment item = comments[(commentddlist.SelectedValue).Trim()];
+					IOftenComment item = comments[commentddlist.SelectedValue.Trim()];
 					if (null != item)
 					{
 						int index = commentddlist.SelectedIndex;
@@ -859,7 +859,7 @@ namespace Framework.workflow.UI
 			else{
 				COftenComments comments = helper.GetOftenComments(loginid);
 				if ( null != comments){
-					IOftenComment item = comments[(commentddlist.SelectedValue).Trim()];
+					IOftenComment item = comments[commentddlist.SelectedValue.Trim()];
 					if (null != item)
 					{
 						int index = commentddlist.SelectedIndex;

@@ -401,8 +401,7 @@ namespace Framework.workflow.UI
             System.Net.CredentialCache cc = new CredentialCache();
             cc.Add(new Uri(WFConfigurationManagement.GetWFFileUploadValue("__FileServerPath__").ToString()), "NTLM", nc);
             req.Credentials = cc;
-             
-            string str = WFConfigurationManagement.GetWFFileUploadValue("__FileServerPath__").ToString();
+
             Stream s = req.OpenWrite(WFConfigurationManagement.GetWFFileUploadValue("__FileServerPath__").ToString()+storedFileName, "PUT");
             s.Write(input, 0,fileSize);
             s.Close();

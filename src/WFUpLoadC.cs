@@ -558,8 +558,6 @@ namespace Framework.workflow.UI
 				this.EnsureEncType();
 			}
 
-			string controlId=this.ID;	
-
 			//判断客户是否给valuemember的GUID赋值了，如果没给则自动赋值一个
 			if(null==DocIDValue || DocIDValue=="")
 			//原来的{00000000-0000-0000-0000-000000000000}取消，以判断是否是新上传的文件，是适应其他地方在判断空GUID需要用的
@@ -860,7 +858,7 @@ namespace Framework.workflow.UI
 				if(null!=attachmentIDForRemove)
 				{
 					//fileidList为附件ID数组
-					string[] fileidList=attachmentIDForRemove.ToString().Split(',');
+					string[] fileidList=attachmentIDForRemove.Split(',');
 					//从数组中循环得到每个附件ID
 					foreach  (string attachIDforRemove in fileidList)
 					{
@@ -978,7 +976,7 @@ namespace Framework.workflow.UI
 			{
 				originalFileType = orgname.Substring(dot);
 			}          		
-			string allowEditAttachExt=this.AllowEditAttachExt.ToString().Trim();
+			string allowEditAttachExt=this.AllowEditAttachExt.Trim();
 			string[] attachExt=allowEditAttachExt.Split(',');
 			for(int i=0;i<attachExt.Length;i++)
 			{

@@ -891,12 +891,11 @@ namespace Framework.workflow.UI
         /// </summary>
         private void SaveImage()
         {
-            string str = "WFUserPicker_title.jpg";
             try
             {
                 if (AutoTheme)
                 {
-                    this._cssFile = this._cssFile = GetUrl(DefaultUICSS);
+                    this._cssFile = GetUrl(DefaultUICSS);
                 }
                 if (DefaultScript)
                 {
@@ -908,7 +907,7 @@ namespace Framework.workflow.UI
                 if (IsUseTitleImage)
                 {
                     if (TitleImage == null || "" == TitleImage.Trim())
-                        TitleImage = this.Page.ResolveUrl(str);
+                        TitleImage = this.Page.ResolveUrl("WFUserPicker_title.jpg");
                 }
 
                 if (WebServiceUrlKey == null || "" == WebServiceUrlKey.Trim())
@@ -1046,7 +1045,7 @@ namespace Framework.workflow.UI
                 }
                 else
                 {
-                    if (null != (object)XslTreeFile)
+                    if (null != XslTreeFile)
                     {
                         transform.Load(this.Context.Server.MapPath(XslTreeFile));
                     }
@@ -1070,7 +1069,6 @@ namespace Framework.workflow.UI
                         xmls.Replace("__$ClientID$__", this.ClientID);
                         xmls.Replace("__$userListDiv$__", lid);
                         xmls.Replace("__$userPickerDivId$__", this.ClientID + "_" + lid);
-                        xmlTemplate = null;
                         xmlTemplate = new XmlDocument();
                         xmlTemplate.LoadXml(xmls.ToString());
                         transform.Load(xmlTemplate);
