@@ -9,7 +9,7 @@
 <head runat="server"><title>转交</title></head>
 <body>
 <form id="form1" runat="server">
-    <wf:WFRedirectC ID="wfRedirect" runat="server" OnCancel="wfRedirect_Cancel" />
+    <wf:WFRedirectC ID="wfRedirect" runat="server" DepartID="D03" OnCancel="wfRedirect_Cancel" />
     <asp:Label ID="eventLog" runat="server" />
 </form>
 </body>

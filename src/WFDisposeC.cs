@@ -838,9 +838,9 @@ namespace Framework.workflow.UI
 				}
 				Page.ClientScript.RegisterStartupScript(this.GetType(), "disposeControl", 
 					"<script>javascript:disposeReturnMsg('" 
-					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["_DialogControlID_"].ToString()) + "','" 
-					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["commPickerUniqueID"].ToString()) + "','"
-					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["AutoPostBack"].ToString()) + "','"
+					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["_DialogControlID_"]) + "','" 
+					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["commPickerUniqueID"]) + "','"
+					+ HttpUtility.JavaScriptStringEncode(Page.Request.QueryString["AutoPostBack"]) + "','"
 					+ HttpUtility.JavaScriptStringEncode(returnValueProc.ToString()) + "','');</script>");
 			}
 		}
@@ -1201,7 +1201,8 @@ namespace Framework.workflow.UI
 			
 			if (null != act && act.Trim().ToLower() == "d" && null != sn && sn.Trim() != "")
 			{//处理工作项的时候遍历附加的posts去生成dataFields以及处理当前工作项
-				retb = helper.FinishWorklistItem(commentTextBox.Text, sn, actionListBox.SelectedValue, activeHt, processHt);
+				pid = helper.OpenWorklistItem(sn).ProcessInstance.ID;
+				retb = helper.FinishWorklistItem(Comment, sn, actionListBox.SelectedValue, activeHt, processHt);
 			}
 			else if (null != act && act.Trim().ToLower() == "s" && null != fullname && fullname.Trim() != "" )
 			{//发起工作项的时候判断是否可以发起工作项
@@ -1218,7 +1219,8 @@ namespace Framework.workflow.UI
 			if (null !=sps && sps.Trim() != ""){
 				string[] psps = sps.Split(';');
 				foreach(string va in psps){
-					processArgs.Add(va.Split(':')[0], va.Split(':')[1]);
+					if (va.Contains(":"))
+						processArgs.Add(va.Split(':')[0], va.Split(':')[1]);
 				}
 			}
 			if (null != SubControls && SubControls.Count > 0){							

@@ -394,17 +394,18 @@ namespace Framework.workflow.UI
 
         internal static void UploadDataToFServer(string storedFileName, int fileSize, Byte[] input)
         {          
-            System.Net.WebClient req = new System.Net.WebClient();
-            System.Net.NetworkCredential nc = new NetworkCredential(WFConfigurationManagement.GetWFFileUploadValue("__FileFTPUserID__").ToString(),
-                WFConfigurationManagement.GetWFFileUploadValue("__FileFTPPwd__").ToString());
+            using (System.Net.WebClient req = new System.Net.WebClient())
+            {
+                System.Net.NetworkCredential nc = new NetworkCredential(WFConfigurationManagement.GetWFFileUploadValue("__FileFTPUserID__").ToString(),
+                    WFConfigurationManagement.GetWFFileUploadValue("__FileFTPPwd__").ToString());
 
-            System.Net.CredentialCache cc = new CredentialCache();
-            cc.Add(new Uri(WFConfigurationManagement.GetWFFileUploadValue("__FileServerPath__").ToString()), "NTLM", nc);
-            req.Credentials = cc;
+                System.Net.CredentialCache cc = new CredentialCache();
+                cc.Add(new Uri(WFConfigurationManagement.GetWFFileUploadValue("__FileServerPath__").ToString()), "NTLM", nc);
+                req.Credentials = cc;
 
-            Stream s = req.OpenWrite(WFConfigurationManagement.GetWFFileUploadValue("__FileServerPath__").ToString()+storedFileName, "PUT");
-            s.Write(input, 0,fileSize);
-            s.Close();
+                using (Stream s = req.OpenWrite(WFConfigurationManagement.GetWFFileUploadValue("__FileServerPath__").ToString()+storedFileName, "PUT"))
+                    s.Write(input, 0,fileSize);
+            }
         }
 
         internal static void DownLoadData(string fileName, string originalFileName, Page page)
@@ -438,15 +439,15 @@ namespace Framework.workflow.UI
 
                 FileInfo TheFile = new FileInfo(dirName + "/" + nfn);
 
+                page.Response.AddHeader("Content-Length", TheFile.Length.ToString());
                 page.Response.AddHeader("content-type", "application/OCTET-STREAM;");
                 page.Response.AddHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(originalFileName, System.Text.Encoding.UTF8));
-                page.Response.AddHeader("Content-Length", TheFile.Length.ToString());
 
                 page.Response.WriteFile(TheFile.FullName);
 
                 page.Response.End();
             }
-            catch (Exception)
+            catch (Exception e) when (e is FileNotFoundException || e is DirectoryNotFoundException)
             {
                 page.RegisterClientScriptBlock("alterscript", "<script language=javascript>alert(\"此文件不存在，请与管理员联系\");window.close();</script>");
             }

@@ -249,7 +249,8 @@ namespace Framework.workflow.UI
             sn = this.Page.Request.QueryString["sn"];
             act = this.Page.Request.QueryString["act"];
             loginid = this.Page.Request.QueryString["user"];
-            DepartID = this.Page.Request.QueryString["eventArgument"];
+            if (!string.IsNullOrEmpty(this.Page.Request.QueryString["eventArgument"]))
+                DepartID = this.Page.Request.QueryString["eventArgument"];
         }
 
 
@@ -387,9 +388,9 @@ namespace Framework.workflow.UI
                 if (RedirectWorklistItem())
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "redirectControl", "<script>javascript:redirectReturnMsg('"
-                                                                                                                                + HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["_DialogControlID_"].ToString()) + "','"
-                                                                                                                                + HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["commPickerUniqueID"].ToString()) + "','"
-                                                                                                                                + HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["AutoPostBack"].ToString()) + "','"
+                                                                                                                                + HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["_DialogControlID_"]) + "','"
+                                                                                                                                + HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["commPickerUniqueID"]) + "','"
+                                                                                                                                + HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["AutoPostBack"]) + "','"
                                                                                                                                 + HttpUtility.JavaScriptStringEncode(wfUPicker.SelectedUsers[0].Value) + "','');</script>");
                 }
             }

@@ -38,6 +38,7 @@ namespace Framework.workflow.UI
 
           public void TrackViewState()
           {
+              this._marked = true;
               for (int i = 0; i < this.List.Count; i++)
                   ((IStateManager)this.List[i]).TrackViewState();
           }

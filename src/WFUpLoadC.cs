@@ -756,7 +756,7 @@ namespace Framework.workflow.UI
 							errMessage=".rar,.zip";
 							break;
 						case validExtList.扩展验证:
-							foreach(string r in this.ValidExtExpressions)
+							foreach(string r in this.ValidExtExpressions ?? new string[0])
 							{
 								if(originalFileType.ToLower()==r)
 								{
@@ -764,7 +764,7 @@ namespace Framework.workflow.UI
 								}
 								errMessage=errMessage+r+",";
 							}
-							errMessage=errMessage.Substring(0,errMessage.Length-1);
+							errMessage=errMessage.TrimEnd(',');
 							break;
 					}
 
@@ -785,7 +785,7 @@ namespace Framework.workflow.UI
 						//判断将文件放到临时文件服务器，还是由自己在程序前面控制文件路径，iis抛出即可
 						if(Framework.workflow.WFCommon.Configuration.WFConfigurationManagement.GetWFFileUploadValue("__UploadType__")==null || Framework.workflow.WFCommon.Configuration.WFConfigurationManagement.GetWFFileUploadValue("__UploadType__").ToString().ToUpper()!="FILESERVER")
 						{
-							string moduleAddress = Framework.workflow.WFCommon.Configuration.WFConfigurationManagement.GetWFFileUploadValue("__UploadPath__").ToString().Trim();
+							string moduleAddress = Convert.ToString(Framework.workflow.WFCommon.Configuration.WFConfigurationManagement.GetWFFileUploadValue("__UploadPath__")).Trim();
 							if(moduleAddress==null || moduleAddress=="")
 							{
 								this.Page.RegisterStartupScript("alterscript", "<script language=javascript>alert(\"您还没有设置附件上传的路径!\"); </script>");

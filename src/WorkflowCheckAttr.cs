@@ -62,7 +62,7 @@ namespace Framework.workflow.UI
         /// <summary>
         /// CheckBox控件中准备显示的文本的位置
         /// </summary>
-        [TypeConverter(typeof(TextAlign))]
+        [TypeConverter(typeof(EnumConverter))]
         [DefaultValue(TextAlign.Right)]
         [Category("WorkflowCheckAttr")]
         [Description("")]

@@ -19,7 +19,7 @@ namespace Framework.workflow.UI
         [Description("")]
         [NotifyParentProperty(true)]
         [Category("WorkflowTextBoxAttr")]
-        [TypeConverter(typeof(AutoCompleteType))]
+        [TypeConverter(typeof(EnumConverter))]
         public AutoCompleteType AutoCompleteType
         {
             get { return _autoCompleteType; }
@@ -109,7 +109,7 @@ namespace Framework.workflow.UI
         [Category("WorkflowTextBoxAttr")]
         [Description("")]
         [NotifyParentProperty(true)]
-        [TypeConverter(typeof(TextBoxMode))]
+        [TypeConverter(typeof(EnumConverter))]
         public TextBoxMode TextMode
         {
             get { return _textMode; }

@@ -74,9 +74,20 @@ namespace Framework.workflow.UI.Tests
             p = p.Post("__EVENTTARGET", "wfDispose$approvers$leftListBox", "wfDispose$approvers$leftListBox", "U03");
             p = p.Post("__EVENTTARGET", "wfDispose$approvers$leftListBox", "wfDispose$approvers$leftListBox", "U04");
             p = p.Post("wfDispose$approvedBtn", "提交", "wfDispose$actionlbx", "同意", "wfDispose$commentTxt", "准假");
-            Assert.Contains("disposeReturnMsg('wfInfo','wfInfo','false','ProInstId:0;Comment:准假;Action:同意;Approvers:U03,U04,;','')", p.Html);
+            Assert.Contains("disposeReturnMsg('wfInfo','wfInfo','false','ProInstId:" + pid + ";Comment:准假;Action:同意;Approvers:U03,U04,;','')", p.Html);
             Assert.Equal("Approvers=U03,U04", p.Text("dataFields"));
             Assert.Equal("人事备案", _host.Get("Default.aspx?sn=" + pid + "_2&user=zhaoliu").Text("wfInfo_activityName"));
+        }
+
+        [Fact]
+        public void SubmitWithoutDialogParamsOrCommentAnswersDefaults()
+        {
+            WebPage p = _host.Get("Dispose.aspx?act=s&fn=WFDemo%5CLeave&folio=默认&user=zhangsan&eventArgument=Days:3;").Post("wfDispose$approvedBtn", "提交");
+            string pid = Regex.Match(p.Html, "disposeReturnMsg\\('','','','ProInstId:(\\d+);").Groups[1].Value;
+            Assert.NotEqual("", pid);
+            p = Finish(_host, pid + "_1", "lisi", "同意", "");
+            Assert.Contains("ProInstId:" + pid + ";Comment:同意;Action:同意;", p.Html);
+            Assert.Equal("同意", _host.Get("Default.aspx?pid=" + pid + "&user=zhangsan").Rows("wfComment_commentGV")[1][6]);
         }
 
         [Fact]

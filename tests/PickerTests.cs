@@ -27,6 +27,7 @@ namespace Framework.workflow.UI.Tests
             Assert.Equal("部门审批", p.Text("wfRedirect_activityName"));
             Assert.NotEmpty(p.Text("wfRedirect_requestDate"));
             Assert.Contains("title=\"周八\"", p.Html);
+            Assert.Contains("财务部", p.Html);
             p = p.Post("wfRedirect$redirectUser$selected_postback", "赵六|U04", "wfRedirect$redirectBtn", "转交");
             Assert.Contains("redirectReturnMsg('wfInfo','wfInfo','false','U04','')", p.Html);
             Assert.Equal("部门审批", _host.Get("Default.aspx?sn=" + pid + "_1&user=zhaoliu").Text("wfInfo_activityName"));
@@ -57,7 +58,7 @@ namespace Framework.workflow.UI.Tests
             Assert.Contains("function getMaxSelectedCount(){ return '3'}", p.Html);
             Assert.Contains("function getMaxErrorMsg(){return '只能选择3个用户'}", p.Html);
             int pid = DisposeTests.StartLeave(_host, "选人");
-            Assert.DoesNotContain("财务部", _host.Get("Redirect.aspx?sn=" + pid + "_1&act=d&user=lisi&eventArgument=D03" + DisposeTests.Dialog).Html);
+            Assert.DoesNotContain("财务部", _host.Get("Redirect.aspx?sn=" + pid + "_1&act=d&user=lisi" + DisposeTests.Dialog).Html);
             p = p.Post("userPicker$selected_postback", "李四|U02;周八|U06", "ok", "确定");
             Assert.Equal("李四|U02;周八|U06;", p.Text("selected"));
             Assert.Matches("<div id=\"userPicker_NULL\" class=\"pickerTree\">.*集团总部.*财务部", p.Html);
@@ -86,7 +87,8 @@ namespace Framework.workflow.UI.Tests
         public void TemplateDownloadServesUserModel()
         {
             WebPage p = _host.Get("UserPicker.aspx");
-            string url = Regex.Match(p.Html, "function getUserTxtModel\\(\\)\\{return '([^']*)'").Groups[1].Value.Replace("&amp;", "&");
+            string url = Regex.Match(p.Html, "function getUserTxtModel\\(\\)\\{return '([^']*)'").Groups[1].Value;
+            Assert.DoesNotContain("&amp;", url);
             Assert.Equal("中文名1,中文名2,中文名3,中文名4", _host.Get(url).Html);
         }
 

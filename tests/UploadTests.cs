@@ -63,6 +63,8 @@ namespace Framework.workflow.UI.Tests
             WebPage p = Upload(_host.Get("Upload.aspx?ext=Word"), "说明.txt", new byte[10]);
             Assert.Contains("alert(\"上传文件的格式不符合要求！正确格式应该是：.doc\");", p.Html);
             Assert.False(Listed(p, "说明.txt").Success);
+            p = Upload(_host.Get("Upload.aspx?ext=扩展验证"), "说明.doc", new byte[10]);
+            Assert.Contains("alert(\"上传文件的格式不符合要求！正确格式应该是：\");", p.Html);
             p = Upload(_host.Get("Upload.aspx?size=1"), "大文件.doc", new byte[2048]);
             Assert.Contains("alert(\"文件大小超过1KB限制\");", p.Html);
             Assert.False(Listed(p, "大文件.doc").Success);
@@ -96,6 +98,10 @@ namespace Framework.workflow.UI.Tests
             Assert.Equal(bytes, file.Response.Content.ReadAsByteArrayAsync().Result);
             Assert.Equal("attachment", file.Response.Content.Headers.ContentDisposition.DispositionType);
             Assert.Equal(HttpUtility.UrlEncode("O'Brien & 合同.doc", Encoding.UTF8), file.Response.Content.Headers.ContentDisposition.FileName);
+            System.IO.File.Delete(HttpUtility.UrlDecode(Listed(p, "O'Brien & 合同.doc").Groups[2].Value));
+            file = p.Post("__EVENTTARGET", "upload", "__EVENTARGUMENT", argument);
+            Assert.Contains("alert(\"此文件不存在，请与管理员联系\")", file.Html);
+            Assert.Null(file.Response.Content.Headers.ContentDisposition);
         }
 
         [Fact]

@@ -200,7 +200,7 @@ var userpicker = {
     },
     // 模版下载
     DLUFile: function () {
-        window.open(getUserTxtModel().replace(/&amp;/g, '&'));
+        window.open(getUserTxtModel());
     }
 };
 
