@@ -589,7 +589,7 @@ namespace Framework.workflow.UI
             _selectedHidden.RenderControl(writer);
             //写入脚本,对ajax获取部门或者用户的脚本注册
             writer.Write("<script type=\"text/javascript\" >function getClientID(){return '" + this.ClientID +
-                                                          "'} function getUserTxtModel(){return '" + HttpUtility.HtmlDecode(GetUrl("Framework.workflow.UI.Module.usermodel.txt")) +
+                                                          "'} function getUserTxtModel(){return '" + this.Page.ClientScript.GetWebResourceUrl(typeof(WFUserPicker), "Framework.workflow.UI.Module.usermodel.txt") +
                                                           "'} function getMaxErrorMsg(){return '" + MaxErrorMsg +
                                                           "'} function getErrorFileMsg(){return '" + FileErrorMsg +
                                                           "'} function getxmlserviceUrl(){ return '" + _webServiceUrl +
